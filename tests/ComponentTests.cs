@@ -89,8 +89,9 @@ public class ComponentTests
     [Fact]
     public void SpatialDeformBlendsForcesByInverseDistance()
     {
-        var points = new object[] { new GH_Point(P(0, 0, 0)), new GH_Point(P(4, 0, 0)) };
-        var forces = new object[] { new GH_Vector(new On3dVector(10, 0, 0)), new GH_Vector(new On3dVector(0, 0, 0)), new GH_Vector(new On3dVector(9, 9, 9)) };
+        // The pair with a null point is dropped; the force beyond the point count is ignored.
+        var points = new object[] { new GH_Point(P(0, 0, 0)), null, new GH_Point(P(4, 0, 0)) };
+        var forces = new object[] { new GH_Vector(new On3dVector(10, 0, 0)), new GH_Vector(new On3dVector(9, 9, 9)), new GH_Vector(new On3dVector(0, 0, 0)), new GH_Vector(new On3dVector(9, 9, 9)) };
         AssertPoints(Assert.Single(Solve(new Component_SpatialDeform(), new GH_Point(P(1, 0, 0)), points, forces)), P(8.5, 0, 0));
         AssertPoints(Assert.Single(Solve(new Component_SpatialDeform(), new GH_Point(P(0, 0, 0)), points, forces)), P(10, 0, 0));
 
@@ -98,7 +99,7 @@ public class ComponentTests
         AssertPoints(Assert.Single(Solve(new Component_SpatialDeform(), Line(), new object[] { new GH_Point(P(3, 3, 3)) }, up)), P(0, 0, 5), P(10, 0, 5));
 
         var unequal = new Component_SpatialDeform();
-        Assert.Empty(Solve(unequal, Line(), points, up));
+        Assert.Empty(Solve(unequal, Line(), new object[] { new GH_Point(P(0, 0, 0)), new GH_Point(P(4, 0, 0)) }, up));
         Assert.Equal(new[] { "Warning: You must supply equal numbers of initial and target points." }, unequal.RuntimeMessages);
     }
 }

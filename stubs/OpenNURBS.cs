@@ -102,7 +102,8 @@ namespace RMA.OpenNURBS
 
         public On3dVector TangentAt(double t)
         {
-            On3dVector d = Points[Segment(t) + 1] - Points[Segment(t)];
+            int i = Segment(t);
+            On3dVector d = Points[i + 1] - Points[i];
             return d * (1 / d.Length);
         }
 

@@ -118,15 +118,15 @@ namespace SquishyXMorphs
                 {
                     // DistanceTo returns the plain distance, not its square, so the weight falls
                     // off as 1/d.
-                    double iDistanceSq = point.DistanceTo(s_space[i]);
+                    double iDistance = point.DistanceTo(s_space[i]);
                     // A point on top of a sample point would give infinite weight, so it takes
                     // that sample's force exactly.
-                    if (iDistanceSq < 1e-12)
+                    if (iDistance < 1e-12)
                     {
                         return new On3dPoint(point.x + s_motion[i].x, point.y + s_motion[i].y, point.z + s_motion[i].z);
                     }
 
-                    double iWeight = 1 / iDistanceSq;
+                    double iWeight = 1 / iDistance;
                     iWeightSum += iWeight;
                     oMotionSum += s_motion[i] * iWeight;
                 }

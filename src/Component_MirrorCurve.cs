@@ -46,10 +46,10 @@ namespace SquishyXMorphs
             CurveMirrorSpaceMorph iMorph = new CurveMirrorSpaceMorph(iCurve, iTangent.Value);
             iMorph.SetPreserveStructure(false);
             iMorph.SetQuickPreview(false);
-            IGH_GeometricGoo oMorphedCurve = iGeometry.DuplicateGeometry();
-            IGH_GeometricGoo iMorphedCurve = oMorphedCurve.Morph(iMorph);
-            if (iMorphedCurve != null) oMorphedCurve = iMorphedCurve;
-            iData.SetData(0, oMorphedCurve);
+            IGH_GeometricGoo oMorphedGeometry = iGeometry.DuplicateGeometry();
+            IGH_GeometricGoo iMorphedGeometry = oMorphedGeometry.Morph(iMorph);
+            if (iMorphedGeometry != null) oMorphedGeometry = iMorphedGeometry;
+            iData.SetData(0, oMorphedGeometry);
         }
 
         #endregion Inputs/Outputs

@@ -44,16 +44,16 @@ namespace SquishyXMorphs
 
             // The input is duplicated first so the morph never alters geometry still held by
             // upstream components.
-            IGH_GeometricGoo oMorphedSurface = iGeometry.DuplicateGeometry();
+            IGH_GeometricGoo oMorphedGeometry = iGeometry.DuplicateGeometry();
             SurfaceMirrorSpaceMorph iMorph = new SurfaceMirrorSpaceMorph(iSurface, iFrame.Value);
             // Structure is not preserved, so control points can be moved freely and curved input
             // may come out approximated rather than exact.
             iMorph.SetPreserveStructure(false);
             iMorph.SetQuickPreview(false);
-            IGH_GeometricGoo iMorphedSurface = oMorphedSurface.Morph(iMorph);
+            IGH_GeometricGoo iMorphedGeometry = oMorphedGeometry.Morph(iMorph);
             // If the morph gives null, the unmorphed duplicate is output instead of nothing.
-            if (iMorphedSurface != null) oMorphedSurface = iMorphedSurface;
-            iData.SetData(0, oMorphedSurface);
+            if (iMorphedGeometry != null) oMorphedGeometry = iMorphedGeometry;
+            iData.SetData(0, oMorphedGeometry);
         }
 
         #endregion Inputs/Outputs

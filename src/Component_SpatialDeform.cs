@@ -47,16 +47,16 @@ namespace SquishyXMorphs
             SpatialMorph iMorph = new SpatialMorph(iSpace, iForces);
             // A null list means there were more points than forces; an empty list means no usable
             // pairs. In both cases nothing is output.
-            if (iMorph.s_motion == null || iMorph.s_motion.Count == 0)
+            if (iMorph.m_motion == null || iMorph.m_motion.Count == 0)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "You must supply equal numbers of initial and target points.");
                 return;
             }
-            else if (iMorph.s_motion.Count == 1)
+            else if (iMorph.m_motion.Count == 1)
             {
                 // With a single force, every weight normalises to 1, so a plain translation gives
                 // the same result without the per-point morph.
-                oMorphedGeometry.Translate(iMorph.s_motion[0]);
+                oMorphedGeometry.Translate(iMorph.m_motion[0]);
                 iData.SetData(0, oMorphedGeometry);
                 return;
             }
@@ -78,8 +78,8 @@ namespace SquishyXMorphs
         /// </summary>
         public class SpatialMorph : OnSpaceMorph
         {
-            public List<On3dPoint> s_space;
-            public List<On3dVector> s_motion;
+            public List<On3dPoint> m_space;
+            public List<On3dVector> m_motion;
 
             /// <summary>
             /// Points and forces are paired by index. Pairs with a null entry are dropped from both
@@ -87,22 +87,22 @@ namespace SquishyXMorphs
             /// </summary>
             public SpatialMorph(List<GH_Point> space, List<GH_Vector> forces)
             {
-                s_space = new List<On3dPoint>(space.Count);
-                s_motion = new List<On3dVector>(space.Count);
+                m_space = new List<On3dPoint>(space.Count);
+                m_motion = new List<On3dVector>(space.Count);
                 for (int i = 0; i < space.Count; i++)
                 {
                     // Running out of forces before points nulls both lists, which the caller
                     // reports as a warning. Extra forces beyond the point count are ignored.
                     if (i == forces.Count)
                     {
-                        s_space = null;
-                        s_motion = null;
+                        m_space = null;
+                        m_motion = null;
                         return;
                     }
                     if (space[i] != null && (On3dVector)forces[i] != null)
                     {
-                        s_space.Add(space[i].Point);
-                        s_motion.Add((On3dVector)forces[i]);
+                        m_space.Add(space[i].Point);
+                        m_motion.Add((On3dVector)forces[i]);
                     }
                 }
             }
@@ -114,21 +114,21 @@ namespace SquishyXMorphs
                 double iWeightSum = 0;
                 On3dVector oMotionSum = new On3dVector(0, 0, 0);//Accumulator.
 
-                for (int i = 0; i < s_space.Count; i++)
+                for (int i = 0; i < m_space.Count; i++)
                 {
                     // DistanceTo returns the plain distance, not its square, so the weight falls
                     // off as 1/d.
-                    double iDistance = point.DistanceTo(s_space[i]);
+                    double iDistance = point.DistanceTo(m_space[i]);
                     // A point on top of a sample point would give infinite weight, so it takes
                     // that sample's force exactly.
                     if (iDistance < 1e-12)
                     {
-                        return new On3dPoint(point.x + s_motion[i].x, point.y + s_motion[i].y, point.z + s_motion[i].z);
+                        return new On3dPoint(point.x + m_motion[i].x, point.y + m_motion[i].y, point.z + m_motion[i].z);
                     }
 
                     double iWeight = 1 / iDistance;
                     iWeightSum += iWeight;
-                    oMotionSum += s_motion[i] * iWeight;
+                    oMotionSum += m_motion[i] * iWeight;
                 }
 
                 // For example, forces (10,0,0) at distance 1 and (0,0,0) at distance 3 have
